@@ -76,6 +76,8 @@ public static class Host
 		Engine.Frame();
 	}
 
+	static object Root (string name) { return name == "easy" ? (object)easy.me : GameManager.me; }
+
 	static object Member (object o, string key)
 	{
 		return o is IList list ? list[int.Parse(key)] : o.GetType().GetField(key).GetValue(o);
@@ -85,14 +87,17 @@ public static class Host
 	static void Set (string path, string value)
 	{
 		var keys = path.Split('.');
-		object o = keys[0] == "easy" ? easy.me : GameManager.me;
+		var o = Root(keys[0]);
 		foreach (var k in keys.Skip(1).SkipLast(1))
 			o = Member(o, k);
 		var last = keys[keys.Length - 1];
 		if (o is IList list)
 			list[int.Parse(last)] = Convert.ChangeType(value, list[int.Parse(last)].GetType(), CultureInfo.InvariantCulture);
 		else
-			o.GetType().GetField(last).SetValue(o, Convert.ChangeType(value, o.GetType().GetField(last).FieldType, CultureInfo.InvariantCulture));
+		{
+			var field = o.GetType().GetField(last);
+			field.SetValue(o, Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
+		}
 	}
 
 	static void Show (string path)
@@ -100,7 +105,7 @@ public static class Host
 		var keys = path.Split('.');
 		if (keys[0] == "GameManager" || keys[0] == "easy")
 		{
-			object o = keys[0] == "easy" ? easy.me : GameManager.me;
+			var o = Root(keys[0]);
 			foreach (var k in keys.Skip(1))
 				o = Member(o, k);
 			Console.WriteLine(path + " = " + (o is IEnumerable e && !(o is string) ? string.Join(",", e.Cast<object>()) : o ?? "null"));
