@@ -26,7 +26,7 @@ public static class TouchInput
 	static void Send (string message, Gesture gesture)
 	{
 		foreach (var g in Engine.objects.ToList())
-			if (g.alive && g.activeInHierarchy)
+			if (g.live)
 				g.SendMessage(message, gesture);
 	}
 }

@@ -64,6 +64,8 @@ namespace UnityEngine
 		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+		/// <summary>Still in the scene and active: what gets frames and messages.</summary>
+		internal bool live { get { return alive && activeInHierarchy; } }
 		public void SetActive (bool value) { active = value; }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
@@ -400,7 +402,7 @@ namespace UnityEngine
 		{
 			Time.deltaTime = 1f / 30;
 			var scripts = objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
-			Func<MonoBehaviour, bool> live = s => s.gameObject.alive && s.gameObject.activeInHierarchy;
+			Func<MonoBehaviour, bool> live = s => s.gameObject.live;
 			foreach (var s in scripts.Where(live).Where(s => !s.started))
 			{
 				s.started = true;
