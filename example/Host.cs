@@ -153,6 +153,7 @@ public static class Host
 	{
 		var m = Obj("Main Camera").AddComponent<MenuCreatorCar>();
 		m.level = "Map";
+		m.pagecount = 2;
 		m.money = Text("money");
 		m.son = Obj("son").AddComponent<AudioSource>();
 		m.car = Engine.Prefab(Obj("car"));
@@ -194,6 +195,7 @@ public static class Host
 	{
 		var m = Obj("upgrades").AddComponent<menuboost>();
 		m.level = "Map";
+		m.pagecount = 2;
 		m.txt = Text("txt");
 		m.son = Obj("son").AddComponent<AudioSource>();
 		Text("cash");

@@ -165,19 +165,26 @@ public class MenuCreatorCar : MonoBehaviour {
 			if(gesture.pickObject.name  =="droite")
 			{
 		
-				page++;
-				
-				ready = false;
-				
-				hot();
+				// Pages stay between 0 and pagecount, the last car.
+				if(page != pagecount)
+				{
+					page++;
+					
+					ready = false;
+					
+					hot();
+				}
 			  
 			}
 					else if(gesture.pickObject.name  =="gauche")
 			{
 		
-				page--;
-				ready = false;
-				hot();
+				if(page != 0)
+				{
+					page--;
+					ready = false;
+					hot();
+				}
 		    }
 			else if(gesture.pickObject.name  =="BuyAll")
 			{
@@ -197,22 +204,26 @@ public class MenuCreatorCar : MonoBehaviour {
 					son.Play();
 				}
 				
-				GameManager.me.car[page].igot = true;
-				GameManager.me.money -= 10000;
-				
-				// Random.Range with ints excludes the maximum, so incar is 0 to 2 and inmat is 0
-				// to 9.
-				GameManager.me.incar = Random.Range(0,3);
-				GameManager.me.inmat = Random.Range(0,10);
-				money.Text = GameManager.me.money.ToString();
-				
-				// The old preview is destroyed before the new car spawns, so only one preview
-				// exists.
-				if(temp_car != null)
+				// The purchase needs the flat 10000.
+				if(GameManager.me.money >= 10000)
 				{
-					Destroy(temp_car);
+					GameManager.me.car[page].igot = true;
+					GameManager.me.money -= 10000;
+					
+					// Random.Range with ints excludes the maximum, so incar is 0 to 2 and inmat is 0
+					// to 9.
+					GameManager.me.incar = Random.Range(0,3);
+					GameManager.me.inmat = Random.Range(0,10);
+					money.Text = GameManager.me.money.ToString();
+					
+					// The old preview is destroyed before the new car spawns, so only one preview
+					// exists.
+					if(temp_car != null)
+					{
+						Destroy(temp_car);
+					}
+					temp_car = Instantiate(car, pos.transform.position, Quaternion.identity) as GameObject;
 				}
-				temp_car = Instantiate(car, pos.transform.position, Quaternion.identity) as GameObject;
 
 	
 		    }

@@ -250,32 +250,43 @@ void refresh(int me)
 			else if(gesture.pickObject.name  =="droite")
 			{
 		
-				// Taps stay off until the spin started by hot finishes.
-				page++;
-				
-				ready = false;
-				
-				hot();
+				// Taps stay off until the spin started by hot finishes. Pages stay between 0 and
+				// pagecount, the last entry that buy reads.
+				if(page != pagecount)
+				{
+					page++;
+					
+					ready = false;
+					
+					hot();
+				}
 			  
 			}
 					else if(gesture.pickObject.name  =="gauche")
 			{
 		
-				page--;
-				ready = false;
-				hot();
+				if(page != 0)
+				{
+					page--;
+					ready = false;
+					hot();
+				}
 		    }
 		
 			else if(gesture.pickObject.name  =="buy")
 			{
-					// In CarSelect the price is the car's cost. Anywhere else it comes from
-					// igotlvl at the same page index.
+					// In CarSelect the price is the car's cost, and a car is bought once. Anywhere
+					// else it comes from igotlvl at the same page index. Nothing is taken without
+					// the money.
 					if(Application.loadedLevelName=="CarSelect") 
 				{
-					GameManager.me.car[page].igot = true;
-					GameManager.me.money -= GameManager.me.car[page].cost;
+					if(GameManager.me.car[page].igot == false && GameManager.me.money >= GameManager.me.car[page].cost)
+					{
+						GameManager.me.car[page].igot = true;
+						GameManager.me.money -= GameManager.me.car[page].cost;
+					}
 				}
-				else
+				else if(GameManager.me.money >= GameManager.me.igotlvl[page])
 				{
 					
 					GameManager.me.money -= GameManager.me.igotlvl[page];

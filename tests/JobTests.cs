@@ -121,11 +121,17 @@ public class JobTests
 	[Fact]
 	public void Car_purchase_pages_wait_for_the_spin_and_Buy_needs_the_money ()
 	{
-		Play("load CarSelect\nwait 0.1\ntap droite\ntap droite\nwait 0.2");
+		Play("load CarSelect\nwait 0.1\ntap gauche\nwait 0.3\ntap Buy");
 		var screen = Obj("Main Camera").GetComponent<MenuCreatorCar>();
+		Assert.Equal(0, screen.page);
+		Assert.Equal(20000, gm.money);
+		Play("set GameManager.money 9999\ntap Buy");
+		Assert.Equal(9999, gm.money);
+		Play("set GameManager.money 30000\ntap droite\ntap droite\nwait 0.2");
 		Assert.Equal(1, screen.page);
-		Play("tap droite\nwait 0.1\ntap droite\nwait 0.3");
+		Play("tap droite\nwait 0.1\ntap droite\nwait 0.3\ntap droite\nwait 0.3\ntap Buy");
 		Assert.Equal(2, screen.page);
+		Assert.True(gm.car[2].igot);
 		Play("set GameManager.money 19999\nwait 0.1");
 		Assert.False(screen.buy.activeSelf);
 		Play("tap gauche");
@@ -203,6 +209,11 @@ public class JobTests
 		Assert.NotEqual(0, Obj("select_menu").transform.eulerAngles.y);
 		Play("tap buy\nwait 0.8\ntap buy");
 		Assert.Equal(24600, gm.money);
+		Play("tap droite\nwait 1.5\ntap droite\nwait 1.5\nset GameManager.money 7999\ntap buy");
+		Assert.Equal(2, Obj("upgrades").GetComponent<menuboost>().page);
+		Assert.Equal(7999, gm.money);
+		Play("tap gauche\nwait 1.5\ntap gauche\nwait 1.5\ntap gauche");
+		Assert.Equal(0, Obj("upgrades").GetComponent<menuboost>().page);
 		var txt = Obj("txt").GetComponent<EasyFontTextMesh>();
 		Assert.Contains("load Map", Play("tap readybt"));
 		Assert.Equal("Loading", txt.Text);
@@ -222,10 +233,13 @@ public class JobTests
 	}
 
 	[Fact]
-	public void Upgrade_buy_in_CarSelect_takes_the_car_cost ()
+	public void Upgrade_buy_in_CarSelect_takes_the_car_cost_once_and_only_with_the_money ()
 	{
-		Play("load CarSelect\nwait 0.1\ntap droite\nwait 1.5\ntap buy");
+		Play("load CarSelect\nwait 0.1\ntap droite\nwait 1.5\ntap buy\ntap buy");
 		Assert.True(gm.car[1].igot);
+		Assert.Equal(15000, gm.money);
+		Play("tap droite\nwait 1.5\ntap buy");
+		Assert.False(gm.car[2].igot);
 		Assert.Equal(15000, gm.money);
 	}
 
