@@ -109,7 +109,7 @@ public  class Menu : MonoBehaviour
 					}
 
 								                infotext.Text = "Loading";
-				Application.LoadLevel(""+level);;
+				Application.LoadLevel(level);
 								
 				
 				

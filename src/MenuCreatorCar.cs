@@ -131,8 +131,8 @@ public class MenuCreatorCar : MonoBehaviour {
 			}
 			
 			
-			GameObject locked = GameObject.Find(c.ToString()+"/"+"Locked");
-			GameObject stars = GameObject.Find(c.ToString()+"/"+"Stars");
+			GameObject locked = GameObject.Find(c+"/Locked");
+			GameObject stars = GameObject.Find(c+"/Stars");
 			locked.gameObject.SetActive(false);
 			
 			levelText.gameObject.SetActive(true);
@@ -142,7 +142,7 @@ public class MenuCreatorCar : MonoBehaviour {
 				}
 			
 			
-			GameObject obj = GameObject.Find(c+"/"+"BtBase");
+			GameObject obj = GameObject.Find(c+"/BtBase");
 					
 					obj.name = c;
 					levelText.text  = a.ToString();
@@ -237,7 +237,7 @@ public class MenuCreatorCar : MonoBehaviour {
 					son.Play();
 				}
 				
-				Application.LoadLevel(""+level);
+				Application.LoadLevel(level);
 			
 				
 		    }

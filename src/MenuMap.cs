@@ -154,7 +154,7 @@ IEnumerator  Start (){
 		
 			if(ready == true)
 			{
-				Debug.Log(""+gesture.swipe);
+				Debug.Log(gesture.swipe);
 			    if(gesture.swipe.ToString()=="Left") 
 				{
 			    	

@@ -31,7 +31,7 @@ public class Menu_info : MonoBehaviour
 			
 		}
 		
-		transform.Find("txt_level").GetComponent<EasyFontTextMesh>().Text = ""+name;
+		transform.Find("txt_level").GetComponent<EasyFontTextMesh>().Text = name;
 		
 		// Level 1 is always open. Level n opens only when lvl[n-1] is nonzero, and lvl needs at
 		// least n+1 entries.

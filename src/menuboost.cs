@@ -51,12 +51,12 @@ public class menuboost : MonoBehaviour
 		
 		
 		EasyFontTextMesh money = GameObject.Find("cash").GetComponent<EasyFontTextMesh>();	
-		money.Text = ""+GameManager.me.money+"";
+		money.Text = GameManager.me.money.ToString();
 		
 		for(int a = 0;a <= 3;a++)
 		{
 		
-			EasyFontTextMesh txt = GameObject.Find("info"+a+"").GetComponent<EasyFontTextMesh>();
+			EasyFontTextMesh txt = GameObject.Find("info"+a).GetComponent<EasyFontTextMesh>();
 			
 			string me_txt ="";
 			
@@ -115,8 +115,8 @@ public class menuboost : MonoBehaviour
 			
 			// The BtContainer prefab must have Locked, Stars, BtBase and a child whose name
 			// contains A_LevelText, or the lines below throw.
-			GameObject locked = GameObject.Find(c.ToString()+"/"+"Locked");
-			GameObject stars = GameObject.Find(c.ToString()+"/"+"Stars");
+			GameObject locked = GameObject.Find(c+"/Locked");
+			GameObject stars = GameObject.Find(c+"/Stars");
 			locked.gameObject.SetActive(false);
 					
 			levelText.gameObject.SetActive(true);
@@ -126,7 +126,7 @@ public class menuboost : MonoBehaviour
 					stars.gameObject.SetActive(false);
 				}
 			
-			GameObject obj = GameObject.Find(c+"/"+"BtBase");
+			GameObject obj = GameObject.Find(c+"/BtBase");
 					
 					obj.name = c;
 					
@@ -161,7 +161,7 @@ void refresh(int me)
 		GameManager.me.money -= GameManager.me.stuff[me].cost*(GameManager.me.stuff[me].level+1);
 		GameManager.me.stuff[me].level++;
 		
-		EasyFontTextMesh txt = GameObject.Find("info"+me+"").GetComponent<EasyFontTextMesh>();	
+		EasyFontTextMesh txt = GameObject.Find("info"+me).GetComponent<EasyFontTextMesh>();	
 			
 			string me_txt ="";
 			
@@ -176,7 +176,7 @@ void refresh(int me)
      }
      
      EasyFontTextMesh money = GameObject.Find("cash").GetComponent<EasyFontTextMesh>();	
-		money.Text = ""+GameManager.me.money+"$";
+		money.Text = GameManager.me.money+"$";
 		
 		GameManager.me.car[GameManager.me.incar].atk = GameManager.me.stuff[0].level;
 		GameManager.me.car[GameManager.me.incar].def = GameManager.me.stuff[1].level;
@@ -301,7 +301,7 @@ void refresh(int me)
 				}
 				
 				 txt.Text = "Loading";
-				Application.LoadLevel(""+level);
+				Application.LoadLevel(level);
 			}
 			
 			
