@@ -65,7 +65,7 @@ public static class Host
 			case "set": Set(w[1], w[2]); return;
 			case "show": Show(w[1]); return;
 			case "wait":
-				for (var i = Mathf.RoundToInt(float.Parse(w[1], CultureInfo.InvariantCulture) * 30); i > 0; i--)
+				for (var i = (int)Math.Round(float.Parse(w[1], CultureInfo.InvariantCulture) * 30); i > 0; i--)
 					Engine.Frame();
 				return;
 			case "tap": TouchInput.Touch(w.Length > 1 ? GameObject.Find(w[1]) : null); break;

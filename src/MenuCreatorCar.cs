@@ -90,9 +90,9 @@ public class MenuCreatorCar : MonoBehaviour {
 		if(page*10000 <= GameManager.me.money)
 		{
 
-				if(buy.gameObject.activeSelf == false)
+				if(buy.activeSelf == false)
 				{
-				buy.gameObject.SetActive(true);
+				buy.SetActive(true);
 				}
 				
 
@@ -100,7 +100,7 @@ public class MenuCreatorCar : MonoBehaviour {
 		else
 		{
 
-				buy.gameObject.SetActive(false);
+				buy.SetActive(false);
 					
 			
 		}
@@ -115,7 +115,7 @@ public class MenuCreatorCar : MonoBehaviour {
 		for (int i = 0; i < nbBt; i++) {
  
            float x = bx + (largeurBT * (i % nbLine));
-          float y = by - (hauteurBT*  Mathf.RoundToInt(i / nbLine));					
+          float y = by - (hauteurBT*  (i / nbLine));					
 					
 			GameObject bt1 = Instantiate(Resources.Load("BtContainer"), new Vector3(x, y, 0), Quaternion.identity) as GameObject;
 					float a = i+1+page;
@@ -133,12 +133,12 @@ public class MenuCreatorCar : MonoBehaviour {
 			
 			GameObject locked = GameObject.Find(c+"/Locked");
 			GameObject stars = GameObject.Find(c+"/Stars");
-			locked.gameObject.SetActive(false);
+			locked.SetActive(false);
 			
 			levelText.gameObject.SetActive(true);
 				if(GameManager.me.levelStars[int.Parse(a.ToString())-1] <= 0)
 				{
-					stars.gameObject.SetActive(false);
+					stars.SetActive(false);
 				}
 			
 			

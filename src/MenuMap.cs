@@ -133,7 +133,7 @@ IEnumerator  Start (){
 		for (int i = 0; i < nbBt; i++) {
  
            float x = bx + (largeurBT * (i % nbLine));
-          float y = by - (hauteurBT*  Mathf.RoundToInt(i / nbLine));					
+          float y = by - (hauteurBT*  (i / nbLine));					
 					
 			GameObject bt1 = Instantiate(bouton, new Vector3(x, y, 0), Quaternion.identity) as GameObject;
 					float a = i+1+page;

@@ -97,7 +97,7 @@ public class menuboost : MonoBehaviour
 		for (int i = 0; i < nbBt; i++) {
  
            float x = bx + (largeurBT * (i % nbLine));
-          float y = by - (hauteurBT*  Mathf.RoundToInt(i / nbLine));					
+          float y = by - (hauteurBT*  (i / nbLine));					
 					
 			GameObject bt1 = Instantiate(Resources.Load("BtContainer"), new Vector3(x, y, 0), Quaternion.identity) as GameObject;
 					float a = i+1+page;
@@ -117,13 +117,13 @@ public class menuboost : MonoBehaviour
 			// contains A_LevelText, or the lines below throw.
 			GameObject locked = GameObject.Find(c+"/Locked");
 			GameObject stars = GameObject.Find(c+"/Stars");
-			locked.gameObject.SetActive(false);
+			locked.SetActive(false);
 					
 			levelText.gameObject.SetActive(true);
 				// levelStars needs at least page+nbBt entries.
 				if(GameManager.me.levelStars[int.Parse(a.ToString())-1] <= 0)
 				{
-					stars.gameObject.SetActive(false);
+					stars.SetActive(false);
 				}
 			
 			GameObject obj = GameObject.Find(c+"/BtBase");

@@ -61,7 +61,6 @@ namespace UnityEngine
 			Engine.objects.Add(this);
 		}
 
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		/// <summary>Still in the scene and active: what gets frames and messages.</summary>
@@ -330,11 +329,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime;
-	}
-
-	public static class Mathf
-	{
-		public static int RoundToInt (float f) { return (int)Math.Round(f); }
 	}
 
 	public static class Random
