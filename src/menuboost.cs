@@ -149,23 +149,23 @@ public class menuboost : MonoBehaviour
 	
 	
 
-void refresh(int me)
+void refresh(int stat)
 {
 	
-	Debug.Log(GameManager.me.incar+"refresh "+me);
+	Debug.Log(GameManager.me.incar+"refresh "+stat);
 	
 	// The price grows with the level, cost*(level+1), so cost 100 at level 2 charges 300. Level 8
 	// is the cap. Stats are written back even when nothing is bought.
-	if(GameManager.me.money >= GameManager.me.stuff[me].cost*(GameManager.me.stuff[me].level+1) && GameManager.me.stuff[me].level != 8)
+	if(GameManager.me.money >= GameManager.me.stuff[stat].cost*(GameManager.me.stuff[stat].level+1) && GameManager.me.stuff[stat].level != 8)
 	{
-		GameManager.me.money -= GameManager.me.stuff[me].cost*(GameManager.me.stuff[me].level+1);
-		GameManager.me.stuff[me].level++;
+		GameManager.me.money -= GameManager.me.stuff[stat].cost*(GameManager.me.stuff[stat].level+1);
+		GameManager.me.stuff[stat].level++;
 		
-		EasyFontTextMesh txt = GameObject.Find("info"+me).GetComponent<EasyFontTextMesh>();	
+		EasyFontTextMesh txt = GameObject.Find("info"+stat).GetComponent<EasyFontTextMesh>();	
 			
 			string me_txt ="";
 			
-			for(int b =0;b<=GameManager.me.stuff[me].level+1;b++)
+			for(int b =0;b<=GameManager.me.stuff[stat].level+1;b++)
 			{
 				
 				me_txt = me_txt+"I";
