@@ -6,12 +6,12 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>Each job run as the example runs it: the host's commands over the host's scenes.</summary>
-public class JobTests
+/// <summary>Each screen run as the example runs it: the host's commands over the host's scenes.</summary>
+public class ScreenTests
 {
 	readonly StringWriter log = new StringWriter();
 
-	public JobTests ()
+	public ScreenTests ()
 	{
 		Console.SetOut(log);
 		Host.Reset();
